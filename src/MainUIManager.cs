@@ -18,9 +18,7 @@ public class MainUIManager : MonoBehaviour
     void Initialize()
     {
         
-        // Mode defaults to 1 (free/wrap) here, while SnakeController and UIManager read it with
-        // default 0, so an unset key means different modes on different screens.
-        int mode = PlayerPrefs.GetInt("Mode", 1);
+        int mode = PlayerPrefs.GetInt("Mode", 0);
         Debug.Log("Mode:" + mode);
         if (mode == 0) { bordermode.isOn = true; }
         else { freemode.isOn = true; }

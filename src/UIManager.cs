@@ -108,6 +108,7 @@ public class UIManager : MonoBehaviour
     public void Home()
     {
         // Loads a scene named "MainGame", unlike the "Game" scene loaded on start and restart.
+        Time.timeScale = 1;
         SceneManager.LoadScene("MainGame");
     }
 }
