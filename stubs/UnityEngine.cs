@@ -311,6 +311,7 @@ public static class Random
 {
     static System.Random random = new System.Random();
     public static int Range(int minInclusive, int maxExclusive) => random.Next(minInclusive, maxExclusive);
+    public static void InitState(int seed) => random = new System.Random(seed);
 }
 
 // Kept in PlayerPrefs.txt beside the program, one "key=value" a line.
