@@ -1,5 +1,5 @@
 // A plain stand-in for the Unity engine, which cannot run here: only the types and members that
-// src/ calls, plus the host's calls (SceneManager.Register, Engine.Frame and Run, Input.Press and
+// src/ calls, plus the host's calls (SceneManager.Register, Engine.Frame, Run and Scene, Input.Press and
 // Release). Nothing is drawn or played: objects are boxes on a plane and frames are fixed.
 using System;
 using System.Collections;
