@@ -14,6 +14,8 @@ public class SnakeController : MonoBehaviour
     public float step;
     private float x;
     private float y;
+    // The direction of the last step taken, which a turn may not reverse.
+    private float lastX, lastY;
 
     private bool IsDead;
 
@@ -29,7 +31,7 @@ public class SnakeController : MonoBehaviour
         // steps, not a velocity.
         InvokeRepeating("Move", 0, speed);
         x = 0;
-        y = step;
+        y = lastY = step;
         snakebody[0] = Resources.Load<Sprite>(PlayerPrefs.GetString("Body01", "sb0101"));
         snakebody[1] = Resources.Load<Sprite>(PlayerPrefs.GetString("Body02", "sb0102"));
         this.gameObject.GetComponent<Image>().sprite = Resources.Load<Sprite>(PlayerPrefs.GetString("Head", "sh01"));
@@ -61,27 +63,27 @@ public class SnakeController : MonoBehaviour
             CancelInvoke();
             InvokeRepeating("Move", 0, speed);
         }
-            // A direction is refused when it is the exact reverse of the current one, so the head
+            // A direction is refused when it is the exact reverse of the last step, so the head
             // cannot turn back into its own neck.
-            if (Input.GetKey(KeyCode.W) && this.y != -step)
+            if (Input.GetKey(KeyCode.W) && this.lastY != -step)
             {
                 this.transform.rotation = Quaternion.Euler(new Vector3(0,0,0));
                 this.x = 0;
                 this.y = step;
             }
-            else if (Input.GetKey(KeyCode.S) && this.y != step)
+            else if (Input.GetKey(KeyCode.S) && this.lastY != step)
             {
                 this.transform.rotation = Quaternion.Euler(new Vector3(0, 0, 180));
                 this.x = 0;
                 this.y = -step;
             }
-             else if (Input.GetKey(KeyCode.A) && this.x != step)
+             else if (Input.GetKey(KeyCode.A) && this.lastX != step)
             {
                 this.transform.rotation = Quaternion.Euler(new Vector3(0, 0, 90));
                 this.x = -step;
                 this.y = 0;
             }
-            else if (Input.GetKey(KeyCode.D) && this.x != -step)
+            else if (Input.GetKey(KeyCode.D) && this.lastX != -step)
             {
                 this.transform.rotation = Quaternion.Euler(new Vector3(0, 0, -90));
                 this.x = step;
@@ -105,6 +107,7 @@ public class SnakeController : MonoBehaviour
         if (IsDead) return;
         SnakeHeadPos = this.transform.localPosition;
         this.transform.localPosition = new Vector3(SnakeHeadPos.x + this.x, SnakeHeadPos.y + this.y, SnakeHeadPos.z);
+        lastX = this.x; lastY = this.y;
         //这里是蛇身每一节移动的地方，一个坐标一个坐标地传过去
         if (snakeBody_num.Count > 0)
         {

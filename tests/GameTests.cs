@@ -122,6 +122,7 @@ public class GameTests
         Assert.Equal((0, -1), Turn("w"));
         Assert.Equal((1, 0), Turn("d"));
         Assert.Equal((1, 0), Turn("a"));
+        Assert.Equal((0, 1), Turn("w a"));
     }
 
     [Fact]
