@@ -34,7 +34,7 @@ public class UIManager : MonoBehaviour
         else { BackGround.enabled = true; }
         // Adding zero just fills in the score and length texts at their starting values.
         AddScoreLength(0, 0);
-        updateModeAndSkin();
+        UpdateStage();
     }
     // Start is called before the first frame update
     void Start()
@@ -45,9 +45,9 @@ public class UIManager : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        updateModeAndSkin();
+        UpdateStage();
     }
-    void updateModeAndSkin()
+    void UpdateStage()
     {
         // Every 100 points is one stage; 250 points gives stage 2, and 500 or more falls to the
         // default endless stage.
