@@ -25,7 +25,7 @@ public class MainUIManager : MonoBehaviour
         string skin = PlayerPrefs.GetString("Head", "sh01");
         Debug.Log("Skin:" + skin);
         // Any stored head other than "sh01" is shown as the yellow skin.
-        if (skin == "sh01") { blueskin.isOn = true; ;return; }
+        if (skin == "sh01") { blueskin.isOn = true; return; }
         yellowskin.isOn = true;
     }
 

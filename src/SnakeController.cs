@@ -152,7 +152,7 @@ public class SnakeController : MonoBehaviour
             Destroy(collision.gameObject);
 
             // Each eaten food has a 20 in 100 chance of also spawning a reward item.
-            FoodProduce.Instance.ProduceFood(Random.Range(0,100)<20?true:false);
+            FoodProduce.Instance.ProduceFood(Random.Range(0,100)<20);
             UIManager.Instance.AddScoreLength(10, 1);
             Grow();
         }
@@ -160,7 +160,7 @@ public class SnakeController : MonoBehaviour
         {
             Destroy(collision.gameObject);
             // Random.Range(15, 20) yields 15 to 19, so a reward is worth 150 to 190 points.
-            UIManager.Instance.AddScoreLength((Random.Range(15, 20)) * 10, 1);
+            UIManager.Instance.AddScoreLength(Random.Range(15, 20) * 10, 1);
             Grow();
         }
         else if (collision.CompareTag("Body"))
